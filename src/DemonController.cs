@@ -124,6 +124,12 @@ public class DemonController : MonoBehaviour
             animator.SetBool("IsWalking", true);
             animator.SetBool("IsMoving", true);
             animator.SetBool("IsStopped", false);
+
+            if (AudioManager.Instance != null)
+            {
+                AudioManager.Instance.SetWalking(true);
+                AudioManager.Instance.PlayFootstep();
+            }
         }
         else
         {
@@ -138,6 +144,9 @@ public class DemonController : MonoBehaviour
             animator.SetBool("IsWalking", false);
             animator.SetBool("IsMoving", false);
             animator.SetBool("IsStopped", true);
+
+            if (AudioManager.Instance != null)
+                AudioManager.Instance.SetWalking(false);
         }
 
         // Smooths toward target at rate 5/s and overwrites the raw MoveSpeed set above, so the
@@ -170,6 +179,8 @@ public class DemonController : MonoBehaviour
         canAttack = false;
         
         animator.CrossFade("Attack", 0.2f);
+        if (AudioManager.Instance != null)
+            AudioManager.Instance.PlayAttack();
         
         yield return new WaitForSeconds(0.4f); 
         
