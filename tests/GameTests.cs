@@ -32,6 +32,13 @@ public class GameTests
     static NPCHealth Prefab => Find<NPCSpawner>().npcPrefab.GetComponent<NPCHealth>();
     static bool[] Active(Transform parent) => parent.Cast<Transform>().Select(t => t.gameObject.activeSelf).ToArray();
 
+    // Asks for a phrase and returns the index of the one the subtitle shows.
+    static int Play()
+    {
+        AudioManager.Instance.PlayLeshyPhrase();
+        return Array.IndexOf(AudioManager.Instance.leshyPhraseTexts, PhraseUI.Instance.phraseText.text);
+    }
+
     [Fact]
     public void DemonWalksRunsAndTurnsOnAFixedHeightWithFootsteps()
     {
@@ -184,13 +191,14 @@ public class GameTests
         Run(0.02f);
         WeaponController axe = Find<WeaponController>();
         Renderer blade = axe.GetComponentInChildren<Renderer>();
-        Assert.Equal((35f, 0.5f, axe.baseMaterial), (axe.GetCurrentDamage(), axe.GetCurrentAttackCooldown(), blade.material));
+        (float, float, Material) Stats() => (axe.GetCurrentDamage(), axe.GetCurrentAttackCooldown(), blade.material);
+        Assert.Equal((35f, 0.5f, axe.baseMaterial), Stats());
         axe.UpgradeToLevel(1);
-        Assert.Equal((50f, 0.5f, axe.level1Material), (axe.GetCurrentDamage(), axe.GetCurrentAttackCooldown(), blade.material));
+        Assert.Equal((50f, 0.5f, axe.level1Material), Stats());
         axe.UpgradeToLevel(3);
-        Assert.Equal((50f, 0.25f, axe.level3Material), (axe.GetCurrentDamage(), axe.GetCurrentAttackCooldown(), blade.material));
+        Assert.Equal((50f, 0.25f, axe.level3Material), Stats());
         axe.UpgradeToLevel(4);
-        Assert.Equal((100f, 0.25f, axe.level4Material), (axe.GetCurrentDamage(), axe.GetCurrentAttackCooldown(), blade.material));
+        Assert.Equal((100f, 0.25f, axe.level4Material), Stats());
     }
 
     [Fact]
@@ -351,12 +359,6 @@ public class GameTests
         Run(0.1f);
         AudioManager audio = AudioManager.Instance;
         TextMeshProUGUI subtitle = PhraseUI.Instance.phraseText;
-        int Play()
-        {
-            audio.PlayLeshyPhrase();
-            return Array.IndexOf(audio.leshyPhraseTexts, subtitle.text);
-        }
-
         int last = Play();
         Assert.True(last >= 0);
         Run(0.26f);
@@ -377,14 +379,7 @@ public class GameTests
         Build();
         Run(0.1f);
         AudioManager audio = AudioManager.Instance;
-        TextMeshProUGUI subtitle = PhraseUI.Instance.phraseText;
         audio.phrasesToSkip = 6;
-        int Play()
-        {
-            audio.PlayLeshyPhrase();
-            return Array.IndexOf(audio.leshyPhraseTexts, subtitle.text);
-        }
-
         int last = Play();
         Assert.Equal(last, Play());
         for (int i = 0; i < 8; i++)
