@@ -40,7 +40,7 @@ namespace UnityEngine
         public int priority = 128;
 
         public bool isPlaying => playing || oneShotsLeft.Count > 0;
-        /// <summary>Position in seconds of the clip started by Play.</summary>
+        /// <summary>Position in seconds of the clip started by Play; back at 0 once it has finished.</summary>
         public float time { get; private set; }
 
         public void Play()
@@ -74,7 +74,7 @@ namespace UnityEngine
                 else
                 {
                     playing = false;
-                    time = clip.length;
+                    time = 0f;
                 }
             }
             for (int i = oneShotsLeft.Count - 1; i >= 0; i--)
@@ -128,6 +128,7 @@ namespace UnityEngine.UI
     public class Image : Behaviour
     {
         public Color color = Color.white;
+        public bool raycastTarget = true;
     }
 
     public class CanvasScaler : Behaviour { }

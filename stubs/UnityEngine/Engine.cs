@@ -123,6 +123,8 @@ namespace UnityEngine
 
         internal static void Invoke(MonoBehaviour owner, string method, float delay) => invokes.Add((owner, method, now + delay));
 
+        internal static void CancelInvoke(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.owner == owner && i.method == method);
+
         // Runs a coroutine to its next yield; it stops for good once its owner is destroyed or inactive.
         static void Step(Coroutine c)
         {

@@ -161,6 +161,8 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
 
+        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
+
         // Unity finds Awake, Start, Update and invoked methods by name, private or not.
         internal void Call(string method)
         {
