@@ -62,8 +62,9 @@ public class SceneTransition : MonoBehaviour
         rect.offsetMin = Vector2.zero;
         rect.offsetMax = Vector2.zero;
 
-        // Starts transparent so nothing is covered until a transition runs.
+        // Starts transparent and lets clicks through, so nothing is covered until a transition runs.
         fadeImage.color = new Color(fadeColor.r, fadeColor.g, fadeColor.b, 0);
+        fadeImage.raycastTarget = false;
     }
 
     public void LoadScene(string sceneName)
@@ -115,6 +116,7 @@ public class SceneTransition : MonoBehaviour
         // jump.
         Color startColor = fadeImage.color;
         Color endColor = new Color(fadeColor.r, fadeColor.g, fadeColor.b, 1);
+        fadeImage.raycastTarget = true;
 
         while (elapsed < fadeDuration)
         {
@@ -144,5 +146,6 @@ public class SceneTransition : MonoBehaviour
         }
 
         fadeImage.color = endColor;
+        fadeImage.raycastTarget = false;
     }
 }

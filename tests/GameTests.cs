@@ -298,15 +298,18 @@ public class GameTests
         Run(0.1f);
         SceneTransition transition = SceneTransition.Instance;
         Image fade = transition.GetComponentInChildren<Image>();
+        Assert.False(fade.raycastTarget);
         transition.LoadScene("лес");
         Run(0.5f);
         Assert.InRange(fade.color.a, 0.4f, 0.6f);
+        Assert.True(fade.raycastTarget);
         Assert.Null(SceneManager.loadedScene);
         Run(0.6f);
         Assert.Equal("лес", SceneManager.loadedScene);
         Assert.True(GameManager.Instance == null && transition != null);
         Run(1.2f);
         Assert.Equal(0f, fade.color.a);
+        Assert.False(fade.raycastTarget);
 
         transition.LoadScene(2);
         Run(1.1f);
