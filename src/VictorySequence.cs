@@ -307,15 +307,15 @@ public class VictorySequence : MonoBehaviour
             while (elapsed < timeToWalk)
             {
                 elapsed += Time.deltaTime;
-                Vector3 direction = (walkTarget.position - player.transform.position).normalized;
+                Vector3 direction = walkTarget.position - player.transform.position;
+                direction.y = 0f; // Поворачиваемся только по горизонтали
+                direction = direction.normalized;
                 
-                // A normalized vector is zero only when the player is already on the target, so
+                // A normalized vector is zero only when the player is already over the target, so
                 // this skips moving and LookRotation of a zero direction.
                 if (direction.magnitude > 0.1f)
                 {
                     Vector3 movement = direction * walkSpeed * Time.deltaTime;
-                    // Y is removed after normalizing, so horizontal speed drops below walkSpeed
-                    // when the target is higher or lower.
                     movement.y = 0f; // Не двигаем по Y
                     playerCharController.Move(movement);
                     

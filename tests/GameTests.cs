@@ -283,10 +283,12 @@ public class GameTests
         Run(0.1f);
         Object.Destroy(SceneTransition.Instance.gameObject);
         VictorySequence victory = Find<VictorySequence>();
+        victory.walkTarget.position += Vector3.up;
         victory.StartVictorySequence();
         victory.StartVictorySequence();
         Run(16.75f);
         Assert.Equal(15.5f, Demon.position.z, 1);
+        Assert.Equal(0f, Demon.forward.y, 3);
         Run(24);
         Assert.Equal("3", SceneManager.loadedScene);
     }
