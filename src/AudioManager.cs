@@ -265,7 +265,8 @@ public class AudioManager : MonoBehaviour
             
             float phraseLength = phraseClip.length;
             // Restores volume half a second after the clip ends, which also clears isPhrasePlaying
-            // so Update may restart the music.
+            // so Update may restart the music; a restore still pending from the last phrase is dropped.
+            CancelInvoke(nameof(RestoreMusicVolume));
             Invoke(nameof(RestoreMusicVolume), phraseLength + 0.5f);
         }
     }
