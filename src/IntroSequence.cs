@@ -131,9 +131,9 @@ public class IntroSequence : MonoBehaviour
         if (introAudio != null && audioSource != null)
         {
             // Waits only for the audio left after the models finish; if the models took longer,
-            // this adds no wait.
+            // the source has stopped and this adds no wait.
             float remaining = introAudio.length - audioSource.time;
-            if (remaining > 0)
+            if (remaining > 0 && audioSource.isPlaying)
                 yield return new WaitForSeconds(remaining);
         }
 
