@@ -92,8 +92,9 @@ public class DemonController : MonoBehaviour
         // v > 0 = вперёд, v < 0 = назад, h > 0 = вправо, h < 0 = влево
         Vector3 movement = forward * v + right * h;
         movement.y = 0;
-        // Normalizing keeps diagonal input from moving faster than straight input.
-        movement.Normalize();
+        // Normalizing keeps diagonal input from moving faster than straight input; smaller input
+        // keeps its length, so the dead zone below still applies.
+        if (movement.magnitude > 1f) movement.Normalize();
 
         // Применяем модификаторы скорости ярости
         float moveWalkSpeed = walkSpeed * rageSpeedMultiplier;
