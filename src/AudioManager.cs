@@ -263,11 +263,10 @@ public class AudioManager : MonoBehaviour
                 PhraseUI.Instance.ShowPhrase(phraseText, phraseClip.length);
             }
             
-            float phraseLength = phraseClip.length;
             // Restores volume half a second after the clip ends, which also clears isPhrasePlaying
             // so Update may restart the music; a restore still pending from the last phrase is dropped.
             CancelInvoke(nameof(RestoreMusicVolume));
-            Invoke(nameof(RestoreMusicVolume), phraseLength + 0.5f);
+            Invoke(nameof(RestoreMusicVolume), phraseClip.length + 0.5f);
         }
     }
 
