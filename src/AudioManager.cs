@@ -232,13 +232,13 @@ public class AudioManager : MonoBehaviour
         }
 
         int randomIndex = Random.Range(0, availablePhrases.Count);
-        int newRandomIndex = availablePhrases[randomIndex];
+        int phraseIndex = availablePhrases[randomIndex];
         
-        AudioClip phraseClip = leshyPhrases[newRandomIndex];
+        AudioClip phraseClip = leshyPhrases[phraseIndex];
         string phraseText = "";
-        if (leshyPhraseTexts != null && newRandomIndex < leshyPhraseTexts.Length)
+        if (leshyPhraseTexts != null && phraseIndex < leshyPhraseTexts.Length)
         {
-            phraseText = leshyPhraseTexts[newRandomIndex];
+            phraseText = leshyPhraseTexts[phraseIndex];
         }
         
         // A null clip in the array consumes the call silently: nothing is blocked and music is not
@@ -246,16 +246,16 @@ public class AudioManager : MonoBehaviour
         if (phraseClip != null)
         {
             isPhrasePlaying = true;
-            lastPhraseIndex = newRandomIndex;
+            lastPhraseIndex = phraseIndex;
             
-            BlockPhrases(newRandomIndex, phrasesToSkip);
+            BlockPhrases(phraseIndex, phrasesToSkip);
             
             // Ducks music to 30% of its set volume; with musicVolume 0.2 that is 0.06.
             musicSource.volume = musicVolume * 0.3f;
             
             leshyPhraseSource.PlayOneShot(phraseClip, leshyPhraseVolume);
             
-            Debug.Log($"[AudioManager] 🔊 Фраза #{newRandomIndex + 1}: {phraseText}");
+            Debug.Log($"[AudioManager] 🔊 Фраза #{phraseIndex + 1}: {phraseText}");
             Debug.Log($"[AudioManager] Заблокировано фраз: {blockedPhrases.Count} (следующие {phrasesToSkip} не будут)");
             
             if (PhraseUI.Instance != null && !string.IsNullOrEmpty(phraseText))
