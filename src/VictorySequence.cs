@@ -308,7 +308,7 @@ public class VictorySequence : MonoBehaviour
             {
                 elapsed += Time.deltaTime;
                 Vector3 direction = walkTarget.position - player.transform.position;
-                direction.y = 0f; // Поворачиваемся только по горизонтали
+                direction.y = 0f; // Поворачиваемся и идём только по горизонтали
                 direction = direction.normalized;
                 
                 // A normalized vector is zero only when the player is already over the target, so
@@ -316,7 +316,6 @@ public class VictorySequence : MonoBehaviour
                 if (direction.magnitude > 0.1f)
                 {
                     Vector3 movement = direction * walkSpeed * Time.deltaTime;
-                    movement.y = 0f; // Не двигаем по Y
                     playerCharController.Move(movement);
                     
                     // Плавный поворот к цели
